@@ -11,6 +11,8 @@ public enum BulletType
     MachinegunBullet,
     HammerBullet,
     LaserBullet,
+    Lightning,
+    NuclearBomb,
 }
 
 public class BulletBase : MonoBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Sirenix.OdinInspector;
-using Sirenix.Serialization;
 using Sirenix.Utilities;
 using System.Collections.Generic;
 using System;
@@ -73,7 +72,7 @@ public class ChestItem : GameItem
 
     /// <summary>
     /// Today's count is keyed by id plus today's date, so a new day reads a fresh key and starts
-    /// from the stored default.
+    /// from 0.
     /// </summary>
     public int FreeTimesToday
     {
@@ -81,7 +80,7 @@ public class ChestItem : GameItem
         {
             if (_freeTimesToday == -1)
             {
-                _freeTimesToday = SaveData.Load<int>(id + DateTime.Today);
+                _freeTimesToday = SaveData.Load(id + DateTime.Today, 0);
             }
 
             return _freeTimesToday;

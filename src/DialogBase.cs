@@ -103,4 +103,12 @@ public class DialogBase : MonoBehaviour {
 		CloseDialog ();
 	}
 
+	/// <summary>
+	/// Sets the time scale that is put back when this dialog is disabled.
+	/// </summary>
+	public void SetTimeScale (float timeScale)
+	{
+		_timeScale = timeScale;
+	}
+
 }

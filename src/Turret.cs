@@ -414,7 +414,7 @@ public class Turret : MonoBehaviour
             attackEffect.SetActive(true);
 
         // These bullet types fire right away; the others wait for the animation event.
-        if (bulletType == BulletType.Lightning || bulletType == BulletType.Lase ||
+        if (bulletType == BulletType.Lightning || bulletType == BulletType.LaserBullet ||
             bulletType == BulletType.NuclearBomb)
             OnShootEvent();
     }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Serialization;
 using Sirenix.OdinInspector;
 
 /// <summary>
@@ -34,17 +33,17 @@ public class TurretData : SerializedScriptableObject
 
     public int Lv
     {
-        // Normal turrets start at level 1 with one card; other rarities start at 0 and stay
+        // Common turrets start at level 1 with one card; other rarities start at 0 and stay
         // locked.
         get => PlayerPrefs.GetInt("TowerLv_" + id,
-            rarity == TurretRarity.Normal ? 1 : 0);
+            rarity == TurretRarity.Common ? 1 : 0);
         set => PlayerPrefs.SetInt("TowerLv_" + id, value);
     }
 
     public int CardAmount
     {
         get => PlayerPrefs.GetInt("TowerNum_" + id,
-            rarity == TurretRarity.Normal ? 1 : 0);
+            rarity == TurretRarity.Common ? 1 : 0);
         set => PlayerPrefs.SetInt("TowerNum_" + id, value);
     }
 

@@ -28,7 +28,7 @@ public class TurretProfile
 
     [ListDrawerSettings(ShowIndexLabels = true)]
     [TableList(ShowIndexLabels = true, ShowPaging = true)]
-    public List<TurretUpgradeConsume> upgradeConsumes = new List<TurretUpgradeConsume>();
+    public List<UpgradeConsume> upgradeConsumes = new List<UpgradeConsume>();
 
     [ListDrawerSettings(ShowIndexLabels = true, OnEndListElementGUI = "OnEndListElementGUI")]
     public List<TurretPropertyList> propertiesList = new List<TurretPropertyList>();
@@ -46,7 +46,7 @@ public class TurretProfile
     public int CardAmount
     {
         get => PlayerPrefs.GetInt("TowerNum_" + id,
-            rarity == TurretRarity.Normal ? 1 : 0);
+            rarity == TurretRarity.Common ? 1 : 0);
         set => PlayerPrefs.SetInt("TowerNum_" + id, value);
     }
 
@@ -82,7 +82,7 @@ public class TurretProfile
     public TurretPropertyList BaseProperties => propertiesList[Lv - 1];
     public TurretPropertyList NextBaseProperties => Lv >= propertiesList.Count ? propertiesList.Last() : propertiesList[Lv];
 
-    float CalculatePropertyValue(TurretPropertyType t)
+    public float CalculatePropertyValue(TurretPropertyType t)
     {
         if (propertiesList.Count == 0)
             return 0;

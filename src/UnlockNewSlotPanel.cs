@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 
-public class UnlockNewSlotPanel : PanelBase
+public class UnlockNewSlotPanel : DialogBase
 {
     public CanvasGroup group;
     public Transform slotImage;

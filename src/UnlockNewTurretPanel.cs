@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 
-public class UnlockNewTurretPanel : PanelBase
+public class UnlockNewTurretPanel : DialogBase
 {
     public CanvasGroup group;
     public Image turretImage;
