@@ -214,11 +214,11 @@ public class ChestManager : MonoBehaviour
 				var rdc = new ChestContentDetail();
 				rdc.itemId = c.itemId;
 				rdc.count = c.num.GetRandomValue();
-				break;
+				return rdc;
 				
 			case ItemType.Tool:
-				
-				break;
+				var tool = Utils.GetRandom(content.tools);
+				return new ChestContentDetail{itemId = tool.itemId, count = tool.num.GetRandomValue()};
 				
 			case ItemType.Technology:
 				break;
@@ -227,9 +227,9 @@ public class ChestManager : MonoBehaviour
 				break;
 				
 			case ItemType.Turret:
-				break;
+				return new ChestContentDetail{itemId = ItemManager.GetRandomTurret(GetTurretRarity(content.turrets)).id, count = 1};
 		}
-		// Always returns null, whatever type was drawn.
+		// Reached only by the types the loop above never draws.
 		return null;
 	}
 

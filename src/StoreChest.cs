@@ -92,10 +92,7 @@ public class StoreChest : MonoBehaviour
 
         if (freeLevelText != null)
         {
-            // Uses >=, while the panels below use >. When the unlock level equals BestLevel, this
-            // text shows even though the chest already counts as unlocked for the price and
-            // cooldown panels.
-            freeLevelText.SetActive(_item.freeUnlockLevel >= Level.BestLevel);
+            freeLevelText.SetActive(_item.freeUnlockLevel > Level.BestLevel);
         }
 
         if (pricePanel != null)
