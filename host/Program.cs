@@ -131,7 +131,7 @@ public static class Program
 
     public static void Show()
     {
-        foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != ""))
+        foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
             Console.WriteLine("text " + text.name + ": " + text.text);
         if (Map.inst == null)
             return;
