@@ -185,6 +185,9 @@ public class Enemy : MonoBehaviour
 
     void GetDamage(double damage, bool isCrit, Turret turret)
     {
+        // A sustained tick can land after the enemy has died; dead blocks it.
+        if (dead)
+            return;
         if (SaveData.ShowDamage && DamageTextPool.share != null)
         {
             DamageTextPool.share.GetText().ShowDamage(hitPoint, damage, isCrit, turret.GetTurretType());
