@@ -179,39 +179,14 @@ public class TechBagSlot : MonoBehaviour
             return;
         }
 
-        var canvas = Utils.FindInParents<Canvas>(gameObject);
-
-        if(canvas == null)
-        {
-            return;
-        }
-
-        // We have clicked something that can be dragged.
-        // What we want to do is create an icon for this.
-        _dragIcon = new GameObject("DraggingIcon");
-
-        _dragIcon.transform.SetParent(canvas.transform, false);
-        // Last sibling draws the icon above the rest of the canvas.
-        _dragIcon.transform.SetAsLastSibling();
-
-        var image = _dragIcon.AddComponent<Image>();
-        // The icon will be under the cursor.
-        // We want it to be ignored by the event system.
-        image.sprite = techIcon.sprite;
-        image.SetNativeSize();
-        // Without this the icon would catch the raycast and hide the drop target under the
-        // pointer.
-        _dragIcon.AddComponent<CanvasGroup>().blocksRaycasts = false;
-
-        SetDraggedPosition(eventData as PointerEventData);
+        _dragIcon = Utils.CreateDragIcon(gameObject, techIcon.sprite, eventData as PointerEventData);
     }
 
     public void OnDrag(BaseEventData data)
     {
         if(_dragIcon != null)
         {
-            var pointerData = data as PointerEventData;
-            SetDraggedPosition(pointerData);
+            Utils.MoveDragIcon(_dragIcon, data as PointerEventData);
         }
 
     }
@@ -223,17 +198,6 @@ public class TechBagSlot : MonoBehaviour
         {
             Destroy(_dragIcon);
             _dragIcon = null;
-        }
-    }
-
-    private void SetDraggedPosition(PointerEventData eventData)
-    {
-        RectTransform rt = _dragIcon.GetComponent<RectTransform>();
-        Vector3 globalMousePos;
-        // The position is left unchanged if the screen point does not project onto the plane.
-        if(RectTransformUtility.ScreenPointToWorldPointInRectangle(rt, eventData.position, eventData.pressEventCamera, out globalMousePos))
-        {
-            rt.position = globalMousePos;
         }
     }
 }

@@ -31,33 +31,15 @@ public class Technology : MonoBehaviour
 
     public void OnBeginDrag(BaseEventData eventData)
     {
-        var canvas = Utils.FindInParents<Canvas>(gameObject);
-
-        if(canvas == null)
-        {
-            return;
-        }
-
         // An icon follows the pointer while the entry stays in the bag.
-        _dragIcon = new GameObject("DraggingIcon");
-
-        _dragIcon.transform.SetParent(canvas.transform, false);
-        _dragIcon.transform.SetAsLastSibling();
-
-        var image = _dragIcon.AddComponent<Image>();
-        image.sprite = techIcon.sprite;
-        image.SetNativeSize();
-        // The icon must not catch the raycast, or it would hide the slot under the pointer.
-        _dragIcon.AddComponent<CanvasGroup>().blocksRaycasts = false;
-
-        SetDraggedPosition(eventData as PointerEventData);
+        _dragIcon = Utils.CreateDragIcon(gameObject, techIcon.sprite, eventData as PointerEventData);
     }
 
     public void OnDrag(BaseEventData data)
     {
         if(_dragIcon != null)
         {
-            SetDraggedPosition(data as PointerEventData);
+            Utils.MoveDragIcon(_dragIcon, data as PointerEventData);
         }
     }
 
@@ -67,16 +49,6 @@ public class Technology : MonoBehaviour
         {
             Destroy(_dragIcon);
             _dragIcon = null;
-        }
-    }
-
-    private void SetDraggedPosition(PointerEventData eventData)
-    {
-        RectTransform rt = _dragIcon.GetComponent<RectTransform>();
-        Vector3 globalMousePos;
-        if(RectTransformUtility.ScreenPointToWorldPointInRectangle(rt, eventData.position, eventData.pressEventCamera, out globalMousePos))
-        {
-            rt.position = globalMousePos;
         }
     }
 }
