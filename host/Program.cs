@@ -10,7 +10,8 @@ using UnityEngine.UI;
 /// Starts the game as Unity would (registers the scenes and prefabs, loads "Splash"), then runs
 /// frames and reads commands from standard input, one a line, until the input ends:
 /// tap NAME, drag FROM TO, wait SECONDS, pause, resume, show, quit.
-/// The save data goes to the folder given by --data DIR (default: SaveData beside the program).
+/// The save data goes to the folder given by --data DIR (default: SaveData beside the program);
+/// --seed N fixes the random rolls.
 /// </summary>
 public static class Program
 {
@@ -21,6 +22,10 @@ public static class Program
         int data = Array.IndexOf(args, "--data");
         if (data >= 0 && data + 1 < args.Length)
             Engine.DataFolder = args[data + 1];
+        // A fixed seed makes a session's random rolls repeat, as the README's sample needs.
+        int seed = Array.IndexOf(args, "--seed");
+        if (seed >= 0 && seed + 1 < args.Length)
+            UnityEngine.Random.InitState(int.Parse(args[seed + 1]));
         Start();
         string line;
         while ((line = Console.ReadLine()) != null)
