@@ -52,7 +52,6 @@ namespace UnityEngine
         };
 
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, Options);
-        public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), Options);
     }
 
     // Kept in PlayerPrefs.json in Engine.DataFolder, written at every change.

@@ -17,7 +17,6 @@ namespace UnityEngine
             set { if (this is Component c && c._go is not null) c._go.name = value; else _name = value; }
         }
 
-        public int GetInstanceID() => _id;
 
         static bool Dead(Object o) => o is null || o._destroyed;
         public static implicit operator bool(Object o) => !Dead(o);
