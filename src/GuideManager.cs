@@ -486,7 +486,7 @@ public class GuideManager : MonoBehaviour
 
     /// <summary>
     /// Picks the first pair of equal units in plate order (i before j) and loops the pointer from
-    /// the first to the second. If no pair exists, begin stays null.
+    /// the first to the second. If no pair exists, it points at the buy button instead.
     /// </summary>
     public void GuideMerge()
     {
@@ -509,6 +509,12 @@ public class GuideManager : MonoBehaviour
                 }
             }
             if (begin && end) break;
+        }
+        if (!begin)
+        {
+            _mask.touchTip.DOKill();
+            GuideClick(root, UIController.share.buyBtn.gameObject);
+            return;
         }
         Vector3 begin_pos = Camera.main.WorldToScreenPoint(begin.transform.position);
         // World positions go to screen space and then into the mask's local space, so the pointer

@@ -37,31 +37,38 @@ public class SystemTests : GameTest
     JsonNode[] Payloads(string prefix) => Log.Split('\n').Select(l => l.TrimEnd('\r'))
         .Where(l => l.StartsWith(prefix + " ")).Select(l => JsonNode.Parse(l.Substring(prefix.Length + 1))).ToArray();
 
-    // Job 15
+    // Job 15: four unequal buys leave no pair, so the merge step points at buying until one exists.
     [Fact]
     public void GuideOneLeadsBuyingMergingAndPlacing()
     {
         StartGame(guides: true);
-        OnlyTypeOneUnlocked();
         Wait(1);
         var guide = Guide(1);
+        var types = new[] { TurretType.Type_2, TurretType.Type_3, TurretType.Type_4, TurretType.Type_1 };
         for (var step = 1; step <= 4; step++)
         {
             Assert.Equal(step, guide.Step);
             Assert.Equal(0, Time.timeScale);
             Assert.Equal(guide.guideTexts[step - 1], Mask.guideText.text);
             Assert.NotNull(UIController.share.buyBtn.GetComponent<Canvas>());
+            foreach (var t in types)
+                ItemManager.selectedTurrets[t].Amount = t == types[step - 1] ? 1 : 0;
             Run("tap BuyButton");
         }
         Assert.Equal(5, guide.Step);
+        Assert.NotNull(UIController.share.buyBtn.GetComponent<Canvas>());
+        Run("tap BuyButton", "tap BuyButton", "tap BuyButton");
+        Assert.Equal(5, guide.Step);
+        Run("drag Plate4 Plate3");
+        Assert.Null(UIController.share.buyBtn.GetComponent<Canvas>());
         Assert.True(Mask.touchTip.gameObject.activeSelf);
-        Run("drag Plate1 Plate0", "drag Plate3 Plate2");
+        Run("drag Plate6 Plate5");
         Assert.Equal(7, guide.Step);
-        Run("drag Plate2 Plate0");
+        Run("drag Plate5 Plate3");
         Assert.Equal(8, guide.Step);
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(guide.guideTexts[7], Mask.guideText.text);
-        Run("drag Plate0 Slot0");
+        Run("drag Plate3 Slot0");
         Assert.True(guide.Finished);
         Assert.Equal(3, On("Slot0").Lv);
         Assert.Equal(1, Time.timeScale);
