@@ -330,7 +330,7 @@ public class BoardTests : GameTest
         Assert.Equal(3, Plates.Count(p => p.Target));
         Assert.Equal(185, ItemManager.Coins);
         Run("tap AutoMergeButton");
-        Until(() => Plates.Any(p => p.Target && p.Target.Lv > 1), 30);
+        Until(() => Plates.Any(p => p.Target && p.Target.Lv > 1), 1.5f);
     }
 
     [Fact] // Job 7

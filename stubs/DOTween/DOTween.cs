@@ -75,14 +75,20 @@ namespace DG.Tweening
         internal static int Kill(Component target) => all.RemoveAll(t => ReferenceEquals(t.target, target));
     }
 
+    // A jump is a Sequence, on which SetSpeedBased has no effect.
+    public class Sequence : Tween
+    {
+        internal Sequence(Component target, float duration, Func<float> begin, Action<float> apply) : base(target, duration, begin, apply) { }
+    }
+
     public static class ShortcutExtensions
     {
         static Vector3 Lerp(Vector3 a, Vector3 b, float e) => e >= 1 ? b : a + (b - a) * e;
 
-        public static Tween DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
+        public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
         {
             Vector3 s = default;
-            return new Tween(target, duration, () => Vector3.Distance(s = target.position, endValue), e =>
+            return new Sequence(target, duration, () => Vector3.Distance(s = target.position, endValue), e =>
             {
                 float f = e >= 1 ? 0 : e * numJumps % 1;
                 target.position = Lerp(s, endValue, e) + Vector3.up * (jumpPower * 4 * f * (1 - f));
@@ -124,7 +130,7 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
 
-        public static T SetSpeedBased<T>(this T t) where T : Tween { t.speedBased = true; return t; }
+        public static T SetSpeedBased<T>(this T t) where T : Tween { t.speedBased = !(t is Sequence); return t; }
 
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
 
