@@ -227,7 +227,9 @@ public class ChestManager : MonoBehaviour
 				break;
 				
 			case ItemType.Turret:
-				return new ChestContentDetail{itemId = ItemManager.GetRandomTurret(GetTurretRarity(content.turrets)).id, count = 1};
+				var cards = new List<ChestContentDetail>();
+				AddTurretContentToList(GetTurretRarity(content.turrets), cards);
+				return cards[0];
 		}
 		// Reached only by the types the loop above never draws.
 		return null;

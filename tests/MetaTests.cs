@@ -64,6 +64,7 @@ public class MetaTests : GameTest
         StartGame();
         var cards = Cards;
         var locked = Turrets.Where(x => !x.Unlocked).ToList();
+        UnityEngine.Random.InitState(2); // the additional card is a new turret
         DialogManager.share.OpenChest(ChestType.Diamond);
         Wait(0.3f);
         Assert.True(ChestDialog.gameObject.activeSelf);
