@@ -136,6 +136,7 @@ public static class GameData
         var sound = Kit.Add<SoundManager>("SoundManager", root);
         sound.musicSource = Kit.Add<AudioSource>("MusicSource", sound.gameObject);
         sound.musicSource.clip = AudioClip.Create("Music", 60);
+        sound.musicSource.loop = true;
         sound.soundSource = Kit.Add<AudioSource>("SoundSource", sound.gameObject);
         foreach (var key in Sounds)
             sound.sounds[key] = AudioClip.Create(key, 1);

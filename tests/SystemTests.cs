@@ -146,6 +146,7 @@ public class SystemTests : GameTest
     {
         StartGame();
         var sound = SoundManager.share;
+        Assert.True(sound.musicSource.isPlaying);
         sound.PlaySound("ButtonClick");
         sound.PlayMusic();
         Assert.True(sound.soundSource.isPlaying);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's AudioSource and AudioClip (a playing clip counts down its length): plain, no rendering.
+// Stand-in for Unity's AudioSource and AudioClip (a playing clip counts down its length, plays when enabled if playOnAwake, restarts if loop): plain, no rendering.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -11,7 +11,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool mute;
+        public bool mute, playOnAwake = true, loop;
         float _left;
 
         public bool isPlaying => _left > 0f;
@@ -19,8 +19,10 @@ namespace UnityEngine
         public void Play() { _left = clip != null ? clip.length : 0f; }
         public void PlayOneShot(AudioClip clip) { if (clip != null) _left = Mathf.Max(_left, clip.length); }
 
+        void OnEnable() { if (playOnAwake) Play(); }
+
         void OnDisable() { _left = 0f; }
 
-        void Update() { if (_left > 0f) _left -= Time.unscaledDeltaTime; }
+        void Update() { if (_left > 0f && (_left -= Time.unscaledDeltaTime) <= 0f && loop) Play(); }
     }
 }
