@@ -46,6 +46,7 @@ public static class UiAsset
         controller.resultText = Label("ResultText", m, 540, 960);
         controller.resultText.gameObject.SetActive(false);
         var techButton = Btn("TechButton", m, 100, 600);
+        Btn("FightBossButton", m, 880, 1700).onClick.AddPersistentListener(hook, "FightBoss");
 
         controller.shopPanel = Shop(m);
         var turrets = controller.turretPanel = Dialog<TurretPanel>("TurretPanel", m);
@@ -214,6 +215,7 @@ public static class UiAsset
         var slot = Engine.CreatePrefab("TechSlot").AddComponent<TechBagSlot>();
         var s = slot.gameObject;
         s.AddComponent<UiHook>();
+        s.AddComponent<Button>().onClick.AddPersistentListener(slot, "Click");
         slot.highlightIcon = Kit.Node("SlotHighlight", s);
         slot.highlightIcon.SetActive(false);
         slot.techIcon = Kit.Add<Image>("SlotTechIcon", s);
@@ -274,7 +276,8 @@ public static class UiAsset
 }
 
 /// <summary>
-/// Host wiring with no method of the game's own: the tech bag's open and close buttons, and plain
+/// Host wiring with no method of the game's own: the tech bag's open and close buttons, the level
+/// screen's fight-boss button (GameManager lives in the level scene, not in this prefab), and plain
 /// names for the tech bag's run-time copies (bags, slots, entries) so commands can find them.
 /// </summary>
 public class UiHook : MonoBehaviour
@@ -284,6 +287,8 @@ public class UiHook : MonoBehaviour
     public void OpenTechBag() => techBagPanel.ShowBag(TechGroup.Group_1);
 
     public void CloseTechBag() => techBagPanel.gameObject.SetActive(false);
+
+    public void FightBoss() => GameManager.share.FightBoss();
 
     void Start()
     {

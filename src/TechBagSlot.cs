@@ -102,6 +102,14 @@ public class TechBagSlot : MonoBehaviour
 
     public void Click()
     {
+        if(!CanUnlockByGem || ItemManager.Gems < SlotSetting.unlockGems)
+        {
+            return;
+        }
+
+        ItemManager.Gems -= SlotSetting.unlockGems;
+        SlotData.isUnlocked = true;
+        PageData.Flush();
     }
 
     //脱下装备

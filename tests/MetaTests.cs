@@ -157,6 +157,14 @@ public class MetaTests : GameTest
         Run("drag TechSlot_Group_1_0 TechBag_Group_1");
         Assert.Equal("", slot.techId);
         Assert.Equal("x2", Find("Damage_Lv1").GetComponent<Technology>().countText.text);
+        var gemSlot = Find("TechSlot_Group_1_1").GetComponent<TechBagSlot>();
+        ItemManager.Gems = 49;
+        Run("tap TechSlot_Group_1_1");
+        Assert.Equal((49, false, true), (ItemManager.Gems, gemSlot.Unlocked, gemSlot.unlockGemImage.activeSelf));
+        ItemManager.Gems = 50;
+        Run("tap TechSlot_Group_1_1");
+        Assert.Equal((0, true, false), (ItemManager.Gems, gemSlot.Unlocked, gemSlot.unlockGemImage.activeSelf));
+        Assert.True(SaveData.Load<TechPageData>("tech_page_0", null).techSlotsDic[TechGroup.Group_1][1].isUnlocked);
         Run("tap TechGroupToggle_Group_2");
         Assert.True(Active("TechBag_Group_2"));
         Assert.False(Active("TechBag_Group_1"));
