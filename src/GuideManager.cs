@@ -512,7 +512,6 @@ public class GuideManager : MonoBehaviour
         }
         if (!begin)
         {
-            _mask.touchTip.DOKill();
             GuideClick(root, UIController.share.buyBtn.gameObject);
             return;
         }

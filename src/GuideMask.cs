@@ -62,6 +62,8 @@ public class GuideMask : MonoBehaviour
     string _content = "";
     public void GuideClick(Transform target)
     {
+        // Stops a merge or placing sweep, so the pointer stays on the target.
+        touchTip.DOKill();
         touchTip.gameObject.SetActive(true);
         touchTip.localPosition = transform.InverseTransformPoint(target.position);
     }
