@@ -348,9 +348,7 @@ public class GameManager : MonoBehaviour
                             // picked again by later passes during the 0.3 s jump.
                             from.AutoMerging = true;
                             to.AutoMerging = true;
-                            // With SetSpeedBased the 0.3 is a speed rather than a duration.
                             from.transform.DOJump(to.transform.position + new Vector3(0, 0.2f, 0), 1, 1, 0.3f)
-                                .SetSpeedBased()
                                 .SetEase(Ease.Linear)
                                 .OnComplete(() =>
                                 {

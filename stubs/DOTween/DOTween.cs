@@ -14,18 +14,18 @@ namespace DG.Tweening
     {
         static readonly List<Tween> all = new List<Tween>();
         readonly Component target;
-        readonly Func<float> begin;
+        readonly Action begin;
         readonly Action<float> apply;
         internal float duration;
         internal int loops = 1;
-        internal bool speedBased, unscaled, autoKill = true;
+        internal bool unscaled, autoKill = true;
         internal Ease ease = Ease.OutQuad;
         internal TweenCallback onComplete;
         float elapsed;
         bool started, done;
 
-        // begin captures the start value on the first step and returns the distance to cover.
-        internal Tween(Component target, float duration, Func<float> begin, Action<float> apply)
+        // begin, when given, captures the start value on the first step.
+        internal Tween(Component target, float duration, Action begin, Action<float> apply)
         {
             this.target = target;
             this.duration = duration;
@@ -54,9 +54,7 @@ namespace DG.Tweening
             if (!started)
             {
                 started = true;
-                float distance = begin();
-                if (speedBased)
-                    duration = duration > 0 ? distance / duration : 0;
+                begin?.Invoke();
             }
             elapsed += unscaled ? Time.unscaledDeltaTime : Time.deltaTime;
             if (loops >= 0 && elapsed >= duration * Math.Max(loops, 1))
@@ -75,20 +73,14 @@ namespace DG.Tweening
         internal static int Kill(Component target) => all.RemoveAll(t => ReferenceEquals(t.target, target));
     }
 
-    // A jump is a Sequence, on which SetSpeedBased has no effect.
-    public class Sequence : Tween
-    {
-        internal Sequence(Component target, float duration, Func<float> begin, Action<float> apply) : base(target, duration, begin, apply) { }
-    }
-
     public static class ShortcutExtensions
     {
         static Vector3 Lerp(Vector3 a, Vector3 b, float e) => e >= 1 ? b : a + (b - a) * e;
 
-        public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
+        public static Tween DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
         {
             Vector3 s = default;
-            return new Sequence(target, duration, () => Vector3.Distance(s = target.position, endValue), e =>
+            return new Tween(target, duration, () => s = target.position, e =>
             {
                 float f = e >= 1 ? 0 : e * numJumps % 1;
                 target.position = Lerp(s, endValue, e) + Vector3.up * (jumpPower * 4 * f * (1 - f));
@@ -98,19 +90,19 @@ namespace DG.Tweening
         public static Tween DOScale(this Transform target, float endValue, float duration)
         {
             Vector3 s = default, end = new Vector3(endValue, endValue, endValue);
-            return new Tween(target, duration, () => Vector3.Distance(s = target.localScale, end), e => target.localScale = Lerp(s, end, e));
+            return new Tween(target, duration, () => s = target.localScale, e => target.localScale = Lerp(s, end, e));
         }
 
         public static Tween DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 s = default;
-            return new Tween(target, duration, () => Vector3.Distance(s = target.localPosition, endValue), e => target.localPosition = Lerp(s, endValue, e));
+            return new Tween(target, duration, () => s = target.localPosition, e => target.localPosition = Lerp(s, endValue, e));
         }
 
         public static Tween DOBlendableLocalMoveBy(this Transform target, Vector3 byValue, float duration)
         {
             Vector3 moved = Vector3.zero;
-            return new Tween(target, duration, () => byValue.magnitude, e =>
+            return new Tween(target, duration, null, e =>
             {
                 Vector3 now = Lerp(Vector3.zero, byValue, e);
                 target.localPosition += now - moved;
@@ -120,7 +112,7 @@ namespace DG.Tweening
 
         public static Tween DOText(this Text target, string endValue, float duration)
         {
-            return new Tween(target, duration, () => endValue.Length, e => target.text = endValue.Substring(0, e >= 1 ? endValue.Length : (int)(endValue.Length * e)));
+            return new Tween(target, duration, null, e => target.text = endValue.Substring(0, e >= 1 ? endValue.Length : (int)(endValue.Length * e)));
         }
 
         public static int DOKill(this Component target) => Tween.Kill(target);
@@ -129,8 +121,6 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
-
-        public static T SetSpeedBased<T>(this T t) where T : Tween { t.speedBased = !(t is Sequence); return t; }
 
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
 
