@@ -16,7 +16,7 @@ namespace DG.Tweening
         readonly Component target;
         readonly Action begin;
         readonly Action<float> apply;
-        internal float duration;
+        readonly float duration;
         internal int loops = 1;
         internal bool unscaled, autoKill = true;
         internal Ease ease = Ease.OutQuad;
