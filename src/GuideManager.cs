@@ -130,11 +130,12 @@ public class GuideManager : MonoBehaviour
     {
         if (_guideData != null)
         {
-            // Level 2 holds off until 5 enemies remain and the first slot holds a level-3 unit.
+            // Level 2 holds off until at most 5 enemies remain and the first slot holds a level-3
+            // unit.
             if (_guideData.targetLevel == 2)
             {
                 TurretPlate plate = Map.inst.slotsContainer.plates[0];
-                yield return new WaitUntil(() => GameManager.share.RemainingEnemies == 5 && plate.Target && plate.Target.Lv == 3);
+                yield return new WaitUntil(() => GameManager.share.RemainingEnemies <= 5 && plate.Target && plate.Target.Lv == 3);
             }
             // The loop waits for Step to reach step, then redraws, so each NextStep call yields
             // exactly one StartGuide. Step set directly past step (as in guide 2's jump to 8)

@@ -329,6 +329,25 @@ public class SystemTests : GameTest
         Assert.Equal(1, Time.timeScale);
     }
 
+    // Rules: guide 2 also starts when slot 0 reaches level 3 after several enemies fell in one frame.
+    [Fact]
+    public void GuideTwoStartsAfterEnemiesHaveFallen()
+    {
+        Level.CurrentLevel = 2;
+        SaveData.Save("MergeZone", new[] { new TurretPlateSaved { type = TurretType.Type_1, lv = 3 } });
+        StartGame(guides: true);
+        Wait(5.5f);
+        var enemies = GameManager.share.spawnedEnemies.ToArray();
+        enemies[0].Attacked(100, false, On("Plate0"));
+        enemies[1].Attacked(100, false, On("Plate0"));
+        Wait(1);
+        Assert.Equal(3, GameManager.share.RemainingEnemies);
+        Run("drag Plate0 Slot0");
+        Wait(0.1f);
+        Assert.Equal((1, 0f), (Guide(2).Step, Time.timeScale));
+        Assert.NotNull(Mask);
+    }
+
     // Rules: Guide() moves guide 4 only at steps 1-2; a button of another guide only marks that one finished.
     [Fact]
     public void ButtonGuidesAdvanceOnlyAtFirstStepsAndFinishOnTheirButton()
