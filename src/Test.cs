@@ -18,7 +18,7 @@ public class Test : MonoBehaviour {
         v1 -= new Vector3(0, 1, 0);
         print(v1);
         var v2 = transform.position - v1;
-        var v3 = v1 - cube.position;
+        var v3 = cube.position - v1;
         print(v2);
         print(v3);
         transform.position = Vector3.Slerp(v2, v3, Time.deltaTime);

@@ -258,7 +258,7 @@ public class SystemTests : GameTest
         Assert.Equal((3, 4), (same.Lv, same.CardAmount));
     }
 
-    // Job 23; Test turns its offset (-1,1,0) from v1 (1,-1,0) toward (-1,-1,0) by 90 degrees times deltaTime.
+    // Job 23; Test turns its offset (-1,1,0) from v1 (1,-1,0) toward the cube's (1,1,0) by 90 degrees times deltaTime.
     [Fact]
     public void DelayShowsItsObjectLaterAndTestCirclesTheMidpoint()
     {
@@ -270,7 +270,7 @@ public class SystemTests : GameTest
         Kit.Wake(root);
         Assert.False(shown.activeSelf);
         Wait(0.05f);
-        var a = (135 + 90 * 0.05f) * Mathf.Deg2Rad;
+        var a = (135 - 90 * 0.05f) * Mathf.Deg2Rad;
         var expected = new Vector3(1 + MathF.Sqrt(2) * MathF.Cos(a), -1 + MathF.Sqrt(2) * MathF.Sin(a), 0);
         Assert.True(Vector3.Distance(expected, mover.transform.position) < 1e-3f, mover.transform.position.ToString());
         Wait(0.85f);
