@@ -84,11 +84,11 @@ public class TurretData : SerializedScriptableObject
             foreach (var property in baseProperties)
             {
                 float value = 0;
-                if (property.values != null)
+                if (property.values != null && Lv >= 1)
                 {
                     var count = property.values.Length;
                     // Level n reads values[n-1], and the last entry is repeated past the array's
-                    // end.
+                    // end; a locked level 0 reads nothing and stays 0.
                     if (count >= Lv)
                         value = property.values[Lv - 1];
                     else if (count > 0)

@@ -238,6 +238,7 @@ public class SystemTests : GameTest
         data.upgradeCards = new[] { 0, 2, 4 };
         data.baseProperties.Add(new TurretBaseProperty { type = TurretPropertyType.Damage, values = new[] { 10f, 15f } });
         Assert.False(data.Unlocked);
+        Assert.Equal((0, 10), (data.BaseProperties[TurretPropertyType.Damage], data.NextBaseProperties[TurretPropertyType.Damage]));
         data.Lv = 1;
         data.CardAmount = 2;
         Assert.True(data.Unlocked && data.Upgrade);
