@@ -79,7 +79,7 @@ public class GuideData
         }
         set
         {
-            if ((_finished == 1) == value)
+            if (Finished == value)
                 return;
             _finished = value ? 1 : 0;
             SaveData.Save("G_Finished_" + guideId, value);
