@@ -38,6 +38,7 @@ public class GuideMask : MonoBehaviour
         }
         ShowDialog(true);
         guideText.text = text;
+        _content = text;
         Vector3 button_pos = transform.InverseTransformPoint(worldPos);
         // The dialog sits 30 local units above the target point.
         button_pos.y = button_pos.y + 30;
