@@ -381,8 +381,9 @@ public class Turret : MonoBehaviour
     public float GetAttackDuration()
     {
         // Attack rate is the larger of ShootSpeed/10 and one play of the attack clip per second;
-        // the return value is its reciprocal, in seconds.
-        float needTime = 1f / GetAttackLength();
+        // the return value is its reciprocal, in seconds. Without an attack clip only ShootSpeed
+        // counts.
+        float needTime = GetAttackLength() > 0 ? 1f / GetAttackLength() : 0f;
         float clipTime = _item.Property.ShootSpeed.value / 10f;
         float finalTime = clipTime < needTime ? needTime : clipTime;
         return 1f / finalTime;
@@ -407,8 +408,9 @@ public class Turret : MonoBehaviour
         float needTime = 1f / GetAttackLength();
         float clipTime = _item.Property.ShootSpeed.value / 10f;
         float finalTime = clipTime < needTime ? needTime : clipTime;
-        // Scales the animator speed so one attack clip fits a single firing period.
-        animator.SetFloat(m_HashShootSpeed, GetAttackLength() * finalTime);
+        // Scales the animator speed so one attack clip fits a single firing period; without an
+        // attack clip the speed stays 1.
+        animator.SetFloat(m_HashShootSpeed, GetAttackLength() > 0 ? GetAttackLength() * finalTime : 1f);
         animator.SetTrigger(m_HashAttack);
         if (attackEffect != null)
             attackEffect.SetActive(true);
