@@ -37,6 +37,7 @@ public class ChestItem : GameItem
     /// normal use.
     /// </summary>
     [NonSerialized] private int _freeTimesToday = -1;
+    [NonSerialized] private DateTime _freeTimesDay;
 
     /// <summary>
     /// MinValue marks "not yet loaded"; the first read pulls the saved time.
@@ -63,7 +64,7 @@ public class ChestItem : GameItem
     }
 
     /// <summary>
-    /// Can go negative if the saved count exceeds the cap, so SoldOut would then be false.
+    /// Can go negative if the saved count exceeds the cap; SoldOut is then true.
     /// </summary>
     public int RemainingFreeTimes
     {
@@ -78,8 +79,9 @@ public class ChestItem : GameItem
     {
         get
         {
-            if (_freeTimesToday == -1)
+            if (_freeTimesToday == -1 || _freeTimesDay != DateTime.Today)
             {
+                _freeTimesDay = DateTime.Today;
                 _freeTimesToday = SaveData.Load(id + DateTime.Today, 0);
             }
 
@@ -150,7 +152,7 @@ public class ChestItem : GameItem
     /// </summary>
     public bool SoldOut
     {
-        get { return price == 0 && RemainingFreeTimes == 0; }
+        get { return price == 0 && RemainingFreeTimes <= 0; }
     }
 
     [BoxGroup("Split/Right/宝箱内容设置"), HideLabel] public ChestContent contentSetting = new ChestContent();

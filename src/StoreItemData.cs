@@ -36,18 +36,22 @@ public class StoreItemData : MonoBehaviour
     }
 
     /// <summary>
-    /// Negative if the saved count exceeds freeTimesPerDay, e.g. after the limit is lowered.
+    /// Negative if the saved count exceeds freeTimesPerDay, e.g. after the limit is lowered; the
+    /// item is then sold out.
     /// </summary>
     public int RemainingFreeTimes => freeTimesPerDay - FreeTimesToday;
 
     [NonSerialized]
     private int _freeTimesToday = -1;
+    [NonSerialized]
+    private DateTime _freeTimesDay;
     public int FreeTimesToday
     {
         get
         {
-            if(_freeTimesToday == -1)
+            if(_freeTimesToday == -1 || _freeTimesDay != DateTime.Today)
             {
+                _freeTimesDay = DateTime.Today;
                 _freeTimesToday = SaveData.Load(id + DateTime.Today, 0);
             }
 
@@ -108,5 +112,5 @@ public class StoreItemData : MonoBehaviour
     /// Cooldown and sold-out apply only to free items (price 0).
     /// </summary>
     public bool InCd => price == 0 && FreeLeftTime > 0;
-    public bool SoldOut => price == 0 && RemainingFreeTimes == 0;
+    public bool SoldOut => price == 0 && RemainingFreeTimes <= 0;
 }
