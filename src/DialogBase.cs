@@ -81,6 +81,7 @@ public class DialogBase : MonoBehaviour {
 				// Reopening during the close animation sets IsOpen again, which cancels the
 				// deactivation and callFunc.
 				wantToClose = !anim.GetBool ("IsOpen");
+				if (!wantToClose) break;
 
 				yield return new WaitForEndOfFrame ();
 			}
