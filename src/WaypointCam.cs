@@ -25,9 +25,9 @@ public class WaypointCam : MonoBehaviour {
 
 		if (draw == true)
 		{
-			// Refreshed on every draw so editor changes show at once.
-			waypoints = gameObject.GetComponentsInChildren<Transform>();
-			foreach ( Transform waypoint in waypoints)
+			// Read on every draw so editor changes show at once; the shared list stays Awake's.
+			Transform[] points = gameObject.GetComponentsInChildren<Transform>();
+			foreach ( Transform waypoint in points)
 			{
 				
 				Gizmos.color = WaypointsColor;
