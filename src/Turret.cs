@@ -405,7 +405,7 @@ public class Turret : MonoBehaviour
     void Shoot()
     {
         IsAttacking = true;
-        float needTime = 1f / GetAttackLength();
+        float needTime = GetAttackLength() > 0 ? 1f / GetAttackLength() : 0f;
         float clipTime = _item.Property.ShootSpeed.value / 10f;
         float finalTime = clipTime < needTime ? needTime : clipTime;
         // Scales the animator speed so one attack clip fits a single firing period; without an
